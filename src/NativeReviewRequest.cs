@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Static helper; RequestReview is called without creating an instance.
+/// </summary>
+public class NativeReviewRequest
+{
+    public static void RequestReview()
+    {
+        
+    }
+}
