@@ -1,0 +1,7 @@
+/// <summary>
+/// A pickup that removes itself (Bomb, Crystall, Life).
+/// </summary>
+public interface IDestructable
+{
+    void Destruct();
+}
