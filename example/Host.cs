@@ -62,11 +62,11 @@ public static class Host
         return true;
     }
 
-    /// <summary>The texts the enabled canvases show, "name: text", skipping faded-out groups.</summary>
+    /// <summary>The texts the enabled canvases show, "name: text", skipping faded-out texts and groups.</summary>
     public static List<string> Show()
     {
         return EngineHost.AllObjects.Where(g => g.activeInHierarchy)
-            .Select(g => g.GetComponent<Text>()).Where(t => t != null && t.enabled && t.text != "" && Visible(t.transform))
+            .Select(g => g.GetComponent<Text>()).Where(t => t != null && t.enabled && t.color.a > 0f && t.text != "" && Visible(t.transform))
             .Select(t => t.name + ": " + t.text).ToList();
     }
 

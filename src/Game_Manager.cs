@@ -533,7 +533,7 @@ public class Game_Manager : MonoBehaviour
 
 	public void Init_Crystall()
 	{
-		crystall = 88888888;
+		crystall = Local_Settings.instance.Get_Crystalls();
 		if (OnCrystallChange != null) OnCrystallChange(crystall);
 	}
 	public void Increment_Crystall(int i = 1)

@@ -71,6 +71,8 @@ public class Mission_System : MonoBehaviour
         btn_lives.onClick.AddListener (()=> { Select_LivesSlot (); });
         btn_crystalls.onClick.AddListener (()=> { Select_CrystSlot (); });
         btn_videos.onClick.AddListener (()=> { Select_VideoSlot (); });
+        // A watched rewarded video advances the video chain.
+        Monetization_System.instance.OnRewardFinish += Check_CompleteStateVideo;
     }
     //====================
     public void Check_CompleteStateALL ()
@@ -106,6 +108,16 @@ public class Mission_System : MonoBehaviour
         count_curr_lives =  current_Life_mission.Get_LifeCounter();
         if (perc_curr_lives == 1)
         {StartCoroutine (IE_NewLifeMission());}
+        //....
+        Update_Tracker ();
+    }
+    //-----
+    public void Check_CompleteStateVideo ()
+    {
+        current_Video_mission.Check_Progress(ref perc_curr_video);
+        count_curr_video = current_Video_mission.Get_VideoCounter();
+        if (perc_curr_video == 1)
+        {StartCoroutine (IE_NewVideoMission());}
         //....
         Update_Tracker ();
     }

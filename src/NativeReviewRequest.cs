@@ -7,6 +7,6 @@ public class NativeReviewRequest
 {
     public static void RequestReview()
     {
-        
+        Application.OpenURL("http://gamestudio.example/review");
     }
 }

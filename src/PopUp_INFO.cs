@@ -39,7 +39,7 @@ public class PopUp_INFO : MonoBehaviour
 
     private void Close()
     {
-
+        main_gb.SetActive(false);
     }
 
     /// <summary>
@@ -51,18 +51,23 @@ public class PopUp_INFO : MonoBehaviour
         switch (str)
         {
             case "helix":
+                Application.OpenURL("http://gamestudio.example/helix");
                 break;
 
             case "fb":
+                Monetization_System.instance.TO_FB_Jalrotra();
                 break;
 
             case "tw":
+                Monetization_System.instance.TO_TW_Jalrotra();
                 break;
 
             case "inst":
+                Monetization_System.instance.TO_INSTAGRAM_Jalrotra();
                 break;
 
             case "web":
+                Application.OpenURL("http://gamestudio.example/");
                 break;
         }
     }

@@ -31,8 +31,8 @@ public class PopUp_SETTINGS : MonoBehaviour
     }
 
     /// <summary>
-    /// Syncs icons with the current mute state each time the panel opens, since the state may have
-    /// changed while it was hidden.
+    /// Syncs icons with the current mute and vibration states each time the panel opens, since they
+    /// may have changed while it was hidden.
     /// </summary>
     public void _Reset()
     {
@@ -45,7 +45,7 @@ public class PopUp_SETTINGS : MonoBehaviour
             btnSound.transform.GetChild(0).Find("icon").GetComponent<Image>().sprite = sp_AudioDis;
         }
 
-        if (!Audio_Manager.instance.Is_Muted())
+        if (Vibro_Controller.instance.Is_On())
         {
             btnVibro.transform.GetChild(0).Find("icon").GetComponent<Image>().sprite = sp_VibroEn;
         }
@@ -78,14 +78,13 @@ public class PopUp_SETTINGS : MonoBehaviour
 
     private void Switch_Vibro()
     {
-        if (Audio_Manager.instance.Is_Muted())
+        Vibro_Controller.instance.Switch();
+        if (Vibro_Controller.instance.Is_On())
         {
-            Audio_Manager.instance.Mute(false);
             btnVibro.transform.GetChild(0).Find("icon").GetComponent<Image>().sprite = sp_VibroEn;
         }
         else
         {
-            Audio_Manager.instance.Mute(true);
             btnVibro.transform.GetChild(0).Find("icon").GetComponent<Image>().sprite = sp_VibroDis;
         }
     }

@@ -814,7 +814,9 @@ public class UI_Controller : MonoBehaviour {
 			btn_Missions.GetComponent<RectTransform>().DOLocalMoveX(-408, 0.3f).SetDelay(0.35f).SetEase(Ease.OutQuart);
 		}
 
-		Game_Manager.instance.Is_newBestReady ();
+		bool newBest = Game_Manager.instance.Is_newBestReady ();
+		go_NewBest.SetActive(newBest);
+		go_NormalBest.SetActive(!newBest);
 
 		btn_Next.gameObject.SetActive(false);
 

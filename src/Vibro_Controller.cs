@@ -43,7 +43,7 @@ public class Vibro_Controller : MonoBehaviour
     public void Vibrate_Soft()
     {
         if(vibrate)
-        {}
+        {Handheld.Vibrate();}
     }
 
 
@@ -51,7 +51,7 @@ public class Vibro_Controller : MonoBehaviour
     public void Vibrate_Medium()
     {
         if(vibrate)
-        {}
+        {Handheld.Vibrate();}
     }
 
 
@@ -89,5 +89,10 @@ public class Vibro_Controller : MonoBehaviour
     public void Switch()
     {
         vibrate = !vibrate;
+    }
+
+    public bool Is_On()
+    {
+        return vibrate;
     }
 }

@@ -7,8 +7,8 @@ using DG.Tweening;
 
 /// <summary>
 /// Prize wheel popup. A spin lands on a random sector and enlarges its price circle. Any combo
-/// percent is added to that price, the total is paid out one crystal at a time and saved, and then
-/// the popup closes.
+/// percent and the video-mission bonus are added to that price, the total is paid out one crystal at
+/// a time and saved, and then the popup closes.
 /// </summary>
 public class Wheel_Controller : MonoBehaviour
 {
@@ -276,6 +276,11 @@ public class Wheel_Controller : MonoBehaviour
         img_fade.enabled = true;
         img_fade.color = new Color(1, 1, 1, 0);
         img_fade.DOFade(1, 0.5f).SetEase(Ease.OutCirc);
+
+        if (Local_Settings.instance.Get_Video_Bonus_Percent() != 0)
+        {
+            StartCoroutine(IE_Calc_Bonus(0.5f));
+        }
 
         float add_time = 0.5f;
         if (combo_count != 0)

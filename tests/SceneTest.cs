@@ -39,6 +39,17 @@ public abstract class SceneTest : IDisposable
         Launch(seed);
     }
 
+    /// <summary>Runs frames until the condition holds; false if it never did within the time.</summary>
+    protected static bool Until(Func<bool> condition, float seconds)
+    {
+        for (int i = 0; i < seconds * Host.Fps; i++)
+        {
+            if (condition()) return true;
+            EngineHost.Step(1f / Host.Fps);
+        }
+        return condition();
+    }
+
     protected void Click(string name) { Assert.True(Host.Click(name), name + " is not clickable"); }
 
     protected string Shown(string name)
