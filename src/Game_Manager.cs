@@ -565,10 +565,10 @@ public class Game_Manager : MonoBehaviour
 		if(score > scoreBest)
 		{
 			//ACHIVE IN 1 SESSION
-			if (!newBestBeat && scoreBest > 0)
+			if (!newBestBeat)
 			{
 				newBestBeat = true;
-				if(OnNewBest!=null)OnNewBest();
+				if(OnNewBest!=null && scoreBest > 0)OnNewBest();
 			}
 
 

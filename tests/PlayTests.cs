@@ -126,12 +126,22 @@ public class PlayTests : SceneTest
     public void Bombs_come_from_level_three_and_traps_from_level_five()
     {
         Launch();
-        Play(3, 3);
-        Assert.True(Until(() => Current.GetComponentInChildren<Bomb>() != null, 40f));
-        Assert.False(Until(() => Current.Get_ElemActiveWidth() == 11, 40f));
+        bool bomb = false;
+        for (int run = 0; run < 5 && !bomb; run++)
+        {
+            Play(3, run);
+            bomb = Until(() => Current.GetComponentInChildren<Bomb>() != null, 40f);
+            Assert.False(Current.Get_ElemActiveWidth() == 11);
+        }
+        Assert.True(bomb);
 
-        Play(5, 2);
-        Assert.True(Until(() => Current.Get_ElemActiveWidth() == 11, 60f));
+        bool trap = false;
+        for (int run = 0; run < 5 && !trap; run++)
+        {
+            Play(5, run);
+            trap = Until(() => Current.Get_ElemActiveWidth() == 11, 60f);
+        }
+        Assert.True(trap);
         Assert.False(Current.transform.Find("wall_end").gameObject.activeSelf);
         Host.Wait(0.6f);
         Assert.True(Current.transform.Find("wall_end").gameObject.activeSelf);

@@ -69,10 +69,9 @@ public abstract class SceneTest : IDisposable
 
     protected static GameObject Find(string name) { return EngineHost.AllObjects.First(g => g.name == name); }
 
-    /// <summary>Obstacles pass without hitting: for jobs that are not about them.</summary>
-    protected static void Harmless_Obstacles()
+    /// <summary>Obstacles pass through the player (or hit it again): for jobs that are not about them.</summary>
+    protected static void Harmless_Obstacles(bool harmless = true)
     {
-        foreach (var o in EngineHost.AllObjects.Where(g => g.GetComponent<Obstacle>() != null))
-            o.GetComponent<Collider>().enabled = false;
+        Physics.IgnoreLayerCollision(Scene.PlayerLayer, Scene.ObstacleLayer, harmless);
     }
 }
