@@ -17,6 +17,7 @@ public abstract class SceneTest : IDisposable
     {
         File.Delete(prefs);
         EngineHost.Output = output.Add;
+        Store.AnswerPaid(false);
     }
 
     public void Dispose()
