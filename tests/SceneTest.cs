@@ -22,7 +22,7 @@ public abstract class SceneTest : IDisposable
 
     public void Dispose()
     {
-        Assert.Equal(0, EngineHost.Errors);
+        Assert.True(EngineHost.Errors == 0, string.Join("\n", output.Where(l => l.StartsWith("[exception]"))));
         File.Delete(prefs);
     }
 
