@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public class Texture : Object { }
 
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum TextureWrapMode { Clamp }
 
     public class Texture2D : Texture
     {
@@ -111,14 +111,13 @@ namespace UnityEngine
         public float normalizedTime;
     }
 
-    /// <summary>Clips are blank placeholders: Play only records which one was asked for.</summary>
+    /// <summary>Clips are blank placeholders: there is nothing to play.</summary>
     public class Animation : Behaviour
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        public string lastPlayed;
         public AnimationState this[string clip] { get { if (!states.TryGetValue(clip, out var s)) states[clip] = s = new AnimationState(); return s; } }
-        public bool Play() { lastPlayed = "default"; return true; }
-        public bool Play(string clip) { lastPlayed = clip; return true; }
+        public bool Play() { return true; }
+        public bool Play(string clip) { return true; }
     }
 
     public class ParticleSystem : Component
