@@ -74,8 +74,11 @@ public class Obstacle_Controller : MonoBehaviour
     {
         color = c;
 
-        for (int i = 0; i < list_moving.Count; i++)
-            if (list_moving[i] != null && list_moving[i].GetComponent<Obstacle>() != null) Paint(list_moving[i].GetComponent<Obstacle>());
+        foreach (Transform t in list_moving)
+        {
+            Obstacle o = (t != null) ? t.GetComponent<Obstacle>() : null;
+            if (o != null) Paint(o);
+        }
     }
 
     void Paint(Obstacle o)

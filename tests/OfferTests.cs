@@ -56,7 +56,6 @@ public class OfferTests : SceneTest
         {
             Die();
             Assert.True(Shows("go_UNLOCK"));
-            Assert.False(Host.Click("btn_RePlay") && false);
             Click("btn_G_Right_Panel");
             Back_To_Menu(5f);
             Assert.Equal(250 - 100 * round, Local_Settings.instance.Get_Crystalls());

@@ -190,7 +190,7 @@ public class PlayTests : SceneTest
         Host.Wait(1f);
         Transform skin = Find("skin_holder").transform.GetChild(0);
         Assert.Equal("skin_4", skin.name);
-        Color player = Field<Color>(((object[])Field<System.Array>(Effect_Manager.instance, "arr_color_group").Cast<object>().ToArray())[5], "c_player");
+        Color player = Field<Color>(Field<System.Array>(Effect_Manager.instance, "arr_color_group").GetValue(5), "c_player");
         Assert.Equal(player, skin.GetComponentInChildren<MeshRenderer>().material.color);
 
         Colors colors = Find("Colors").GetComponent<Colors>();
