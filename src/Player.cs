@@ -3,9 +3,9 @@ using UnityEngine;
 using DG.Tweening;
 
 /// <summary>
-/// Runs back and forth along z on the current platform while ready. A tap (Inverse) or a wall turns
-/// it round; touching an obstacle is a hit. Balance writes the four speed fields by reflection, so
-/// their names and types must stay.
+/// Runs back and forth along z on the current platform while ready. A tap (Inverse), a wall or an end
+/// of the standing elements turns it round; touching an obstacle is a hit. Balance writes the four
+/// speed fields by reflection, so their names and types must stay.
 /// </summary>
 public class Player : MonoBehaviour
 {
@@ -49,6 +49,12 @@ public class Player : MonoBehaviour
         // Reaches the level's speed over accelerationTime.
         speed = Mathf.MoveTowards(speed, speedTarget, speedTarget / accelerationTime * Time.deltaTime);
         transform.position += new Vector3(0f, 0f, direction * speed * Time.deltaTime);
+
+        // The ends of the standing elements turn it where no wall meets it: in a step's jump, a step
+        // back or before a trap's late walls.
+        Platform_Controller p = Game_Manager.instance.Get_CurrentPlatform();
+        if (p != null && p.Get_ElemActiveWidth() > 0 && (transform.position.z - p.GetEffectPoint().z) * direction > p.Get_ElemActiveWidth() / 2f)
+            Inverse();
     }
 
 

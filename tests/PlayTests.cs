@@ -83,6 +83,20 @@ public class PlayTests : SceneTest
     }
 
     [Fact]
+    public void The_player_stays_on_the_platform_through_a_step_that_meets_no_wall()
+    {
+        Launch();
+        Play();
+        Host.Wait(8.9f);
+        Host.Tap();
+        for (int i = 0; i < 2.6f * Host.Fps; i++)
+        {
+            Host.Wait(1f / Host.Fps);
+            Assert.InRange(Player.instance.Get_Pos().z, -11.8f, 1.8f);
+        }
+    }
+
+    [Fact]
     public void Every_fourth_step_slows_time_turns_the_camera_and_the_quake_pops_elements()
     {
         Launch();
