@@ -53,7 +53,8 @@ public class Player : MonoBehaviour
         // The ends of the standing elements turn it where no wall meets it: in a step's jump, a step
         // back or before a trap's late walls.
         Platform_Controller p = Game_Manager.instance.Get_CurrentPlatform();
-        if (p != null && p.Get_ElemActiveWidth() > 0 && (transform.position.z - p.GetEffectPoint().z) * direction > p.Get_ElemActiveWidth() / 2f)
+        int width = p != null ? p.Get_ElemActiveWidth() : 0;
+        if (width > 0 && (transform.position.z - p.GetEffectPoint().z) * direction > width / 2f)
             Inverse();
     }
 
