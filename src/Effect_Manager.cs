@@ -803,6 +803,8 @@ public class Effect_Manager : MonoBehaviour
     /// </summary>
     public void Show_SUN ()
     {
+        // A slide out still running would hide the sun once it ends.
+        trans_SUN.DOKill();
         trans_SUN.gameObject.SetActive(true);
         trans_SUN.DOLocalMove(sun_active_pos, 0.7f).SetEase(Ease.OutCubic);
     }

@@ -818,6 +818,7 @@ public class Game_Manager : MonoBehaviour
 		Obstacle_Controller.instance.SetReady(false);
 		Obstacle_Controller.instance.FallObstaclesInZone(50, true);
 		UI_Controller.instance.To_GameFinish();
+		Check_Best();
 		Audio_Manager.instance._Play(9, -10f);
 
 		Mission_System.instance.Check_CompleteStateCrystall();

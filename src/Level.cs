@@ -21,8 +21,8 @@ public class Level : MonoBehaviour
     {
         int _newLevel = 0;
 
-        // int.Parse throws FormatException on non-numeric text, and then nothing below runs.
-        _newLevel = int.Parse(_s);
+        // Empty or non-numeric text applies nothing.
+        if (!int.TryParse(_s, out _newLevel)) return;
 
         typeof(Game_Manager).GetField("level", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Game_Manager.instance, _newLevel);
 

@@ -89,6 +89,11 @@ public class Mission_System : MonoBehaviour
         if (perc_curr_crystalls == 1)
         {StartCoroutine (IE_NewCrystMission());}
         //....
+        current_Video_mission.Check_Progress(ref perc_curr_video);
+        count_curr_video = current_Video_mission.Get_VideoCounter();
+        if (perc_curr_video == 1)
+        {StartCoroutine (IE_NewVideoMission());}
+        //....
         Update_Tracker ();
     }
     //-----

@@ -67,10 +67,10 @@ public class Mission_Video : MonoBehaviour
         //----
         string s = info_text.text;
         // Replaces the previous remaining count as a substring, so the same digits anywhere else
-        // in the text are replaced too. Past the target the remaining count turns negative.
-        s = s.Replace(old_count.ToString(), (complete_count - curr_global_watch).ToString());
+        // in the text are replaced too. Past the target the remaining count stays at 0.
+        s = s.Replace(old_count.ToString(), Mathf.Max(0, complete_count - curr_global_watch).ToString());
         info_text.text = s;
-        old_count = (complete_count - curr_global_watch);
+        old_count = Mathf.Max(0, complete_count - curr_global_watch);
     }
     //------
     public void Complete ()

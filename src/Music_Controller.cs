@@ -41,6 +41,9 @@ public class Music_Controller : MonoBehaviour
         }
         a_source.enabled = true;
         b_source.enabled = true;
+        // A fade left by Stop_Music would silence and stop the new music.
+        a_source.DOKill();
+        b_source.DOKill();
         //---
         loop_enumerator = Loop(clips, fade_lenght, loop);
         StartCoroutine(loop_enumerator);
@@ -56,10 +59,9 @@ public class Music_Controller : MonoBehaviour
         //----
         while (loop)
         {
-            // Clip 0 only plays on the first pass; every later pass runs clips 1 to the end. With
-            // one clip, the inner loop never runs and the while loop spins every frame without
-            // yielding, which freezes the game.
-            for (int i = 1; i < _clips.Length; i++)
+            // Clip 0 only plays on the first pass; every later pass runs clips 1 to the end. A
+            // single clip is run again from 0, so the while loop always reaches a yield.
+            for (int i = _clips.Length > 1 ? 1 : 0; i < _clips.Length; i++)
             {   
                 // The next clip starts fade_lenght seconds before the current one ends, but the
                 // crossfade itself always lasts 5 seconds. A clip shorter than fade_lenght gives a

@@ -33,8 +33,8 @@ public class PopUp_GIFT : MonoBehaviour
     }
 
     /// <summary>
-    /// Restores the unopened state before each showing, because OPEN hides the box, shrinks the
-    /// button to zero and leaves the diamond active.
+    /// Restores the unopened state before each showing, because OPEN hides the box, shrinks and
+    /// disables the button and leaves the diamond active.
     /// </summary>
     public void _Reset()
     {
@@ -44,6 +44,7 @@ public class PopUp_GIFT : MonoBehaviour
         p_sys_back.Play();
 
         btn_open.transform.localScale = Vector3.one;
+        btn_open.enabled = true;
 
         white_img.enabled = false;
         white_img.color = new Color(1f, 1f, 1f, 0f);
@@ -54,6 +55,8 @@ public class PopUp_GIFT : MonoBehaviour
     //===============================================
     private void OPEN()
     {
+        // One open a showing: a second tap would pay the reward twice.
+        btn_open.enabled = false;
         StartCoroutine(IE_OPEN());
     }
 

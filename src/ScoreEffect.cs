@@ -28,6 +28,8 @@ public class ScoreEffect : MonoBehaviour
 
 
     public void Process(Vector3 v, string str) {
+        // A reused effect stops the rest of its last rise, which would move it from v.
+        transform.DOKill();
         transform.position = v;
 
         tmesh.gameObject.SetActive(true);

@@ -1002,6 +1002,7 @@ public class UI_Controller : MonoBehaviour {
 			// Skins and colors nudge right by 100, while textures and stickers nudge left by 100,
 			// matching the side their buttons sit on (-600 versus 600 in Show_Shop).
 			btn_Skins.transform.GetChild(0).GetComponent<RectTransform> ().DOLocalMoveX (100, 0.3f).SetEase (Ease.OutBounce);
+			scroll_SKINS.DOKill ();
 			scroll_SKINS.gameObject.SetActive (true);
 			scroll_SKINS.DOAnchorPosY (0, 0.4f).SetEase (Ease.OutQuart);
 			scroll_SKINS.GetComponent<CanvasGroup> ().DOFade (1, 0.3f).SetEase (Ease.OutQuart);
@@ -1010,6 +1011,7 @@ public class UI_Controller : MonoBehaviour {
 			btn_Colors.GetComponent<Hit_Zone> ().enabled = false;
 			btn_Colors.transform.GetChild(0).GetChild(0).GetComponent<Image> ().DOColor (selected_mode_color, 0.4f).SetEase(Ease.OutQuint);
 			btn_Colors.transform.GetChild(0).GetComponent<RectTransform> ().DOLocalMoveX (100, 0.3f).SetEase (Ease.OutBounce);
+			scroll_COLORS.DOKill ();
 			scroll_COLORS.gameObject.SetActive (true);
 			scroll_COLORS.DOAnchorPosY (0, 0.4f).SetEase (Ease.OutQuart);
 			scroll_COLORS.GetComponent<CanvasGroup> ().DOFade (1, 0.3f).SetEase (Ease.OutQuart);
@@ -1018,6 +1020,7 @@ public class UI_Controller : MonoBehaviour {
 			btn_Textures.GetComponent<Hit_Zone> ().enabled = false;
 			btn_Textures.transform.GetChild(0).GetChild(0).GetComponent<Image> ().DOColor (selected_mode_color, 0.4f).SetEase(Ease.OutQuint);
 			btn_Textures.transform.GetChild(0).GetComponent<RectTransform> ().DOLocalMoveX (-100, 0.3f).SetEase (Ease.OutBounce);
+			scroll_TEXTURES.DOKill ();
 			scroll_TEXTURES.gameObject.SetActive (true);
 			scroll_TEXTURES.DOAnchorPosY (0, 0.4f).SetEase (Ease.OutQuart);
 			scroll_TEXTURES.GetComponent<CanvasGroup> ().DOFade (1, 0.3f).SetEase (Ease.OutQuart);
@@ -1026,6 +1029,7 @@ public class UI_Controller : MonoBehaviour {
 			btn_Stickers.GetComponent<Hit_Zone> ().enabled = false;
 			btn_Stickers.transform.GetChild(0).GetChild(0).GetComponent<Image> ().DOColor (selected_mode_color, 0.4f).SetEase(Ease.OutQuint);
 			btn_Stickers.transform.GetChild(0).GetComponent<RectTransform> ().DOLocalMoveX (-100, 0.3f).SetEase (Ease.OutBounce);
+			scroll_STICKERS.DOKill ();
 			scroll_STICKERS.gameObject.SetActive (true);
 			scroll_STICKERS.DOAnchorPosY (0, 0.4f).SetEase (Ease.OutQuart);
 			scroll_STICKERS.GetComponent<CanvasGroup> ().DOFade (1, 0.3f).SetEase (Ease.OutQuart);
@@ -1063,8 +1067,7 @@ public class UI_Controller : MonoBehaviour {
 		switch (index) {
 		case 1:
 			// The scroller is deactivated only after its slide-out ends. Selecting the same tab
-			// again within 0.4 s can therefore activate it and then have it turned off by this
-			// callback.
+			// again within 0.4 s kills this tween, so the callback cannot turn it off.
 			scroll_SKINS.DOAnchorPosY (-300, 0.4f).SetEase (Ease.OutQuart).OnComplete(()=>{
 				scroll_SKINS.gameObject.SetActive(false);
 			});
@@ -1097,8 +1100,8 @@ public class UI_Controller : MonoBehaviour {
 	#region SKINS
 
 	/// <summary>
-	/// current_skin_index is set even when skin k is locked, so a later selection calls DeSelect on
-	/// that locked index. k must be a valid index into skin_array.
+	/// current_skin_index is set only when skin k is unlocked, so a locked one leaves the selected
+	/// skin as it is. k must be a valid index into skin_array.
 	/// </summary>
 	public void Item_Skin_Select (int k)
 	{
@@ -1115,9 +1118,8 @@ public class UI_Controller : MonoBehaviour {
 
 			// Player.Inverse runs only when an unlocked skin is selected.
 			Player.instance.Inverse ();
+			current_skin_index = k;
 		}
-
-		current_skin_index = k;
 	}
 
 	/// <summary>
@@ -1216,7 +1218,7 @@ public class UI_Controller : MonoBehaviour {
 	#region TEXTURES
 
 	/// <summary>
-	/// Same rules as Item_Skin_Select: the index is recorded even when the texture is locked, and
+	/// Same rules as Item_Skin_Select: the index is recorded only when the texture is unlocked, and
 	/// -1 means no previous texture.
 	/// </summary>
 	public void Item_Texture_Select (int k)
@@ -1231,9 +1233,8 @@ public class UI_Controller : MonoBehaviour {
 			if (current_texture_index != -1) {
 				texture_array [current_texture_index].DeSelect ();
 			}
+			current_texture_index = k;
 		}
-
-		current_texture_index = k;
 	}
 
 	/// <summary>

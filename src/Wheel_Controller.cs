@@ -238,7 +238,7 @@ public class Wheel_Controller : MonoBehaviour
         // sector under the pointer.
         _sectorsAngles = new float[] {                    0f, -22f, -45f, -67f, -90f, -112f, -135f, -157f,
                                                -180f, -202f, -225f, -247f, -269f, -291f, -314f, -336f };
-        target_index = UnityEngine.Random.Range(0, _sectorsAngles.Length-1);
+        target_index = UnityEngine.Random.Range(0, _sectorsAngles.Length);
         float angle = _sectorsAngles[target_index];
 
         _finalAngle = angle;

@@ -69,6 +69,7 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t) { t = Clamp01(t); return t >= 1f ? b : a + (b - a) * t; }
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
+        public static int Max(int a, int b) { return a > b ? a : b; }
         public static float Abs(float v) { return Math.Abs(v); }
         public static float Sign(float v) { return v >= 0f ? 1f : -1f; }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }

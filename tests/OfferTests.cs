@@ -100,6 +100,7 @@ public class OfferTests : SceneTest
         Assert.Equal(10 + paid, Local_Settings.instance.Get_Crystalls());
         Assert.False(Find("pp_wheel").transform.Find("main_gb").gameObject.activeSelf);
         Assert.Equal(1, Local_Settings.instance.Get_SpinCount());
+        Assert.Contains(15, Enumerable.Range(0, 200).Select(i => { wheel.Spin(); return Field<int>(wheel, "target_index"); }).ToList());
     }
 
     [Fact]

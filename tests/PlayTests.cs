@@ -173,6 +173,8 @@ public class PlayTests : SceneTest
         Assert.Equal(1, Local_Settings.instance.Get_IndexCurrentColor());
         Assert.Equal(2, Local_Settings.instance.Get_Level());
         Assert.Contains("[log] analytics: level_complete 1", output);
+        int best = Local_Settings.instance.Get_Best();
+        Assert.Equal(Field<int>(Game_Manager.instance, "score"), best);
 
         Click("btn_Next");
         Host.Wait(2.5f);
@@ -181,6 +183,11 @@ public class PlayTests : SceneTest
         Assert.Equal(Effect_Manager.instance.Get_ColorsForPlatform()[0], Head(Game_Manager.instance.Get_FirstPlatform()));
         Assert.Equal(6, Effect_Manager.instance.ConvertIndex(Field<int>(Effect_Manager.instance, "indexCurrentColor")));
         Assert.Equal("2", Shown("txtLevelCurrent"));
+
+        Harmless_Obstacles(false);
+        Assert.True(Until(() => Find("canvas_gover").GetComponent<Canvas>().enabled, 30f));
+        Assert.True(Field<int>(Game_Manager.instance, "score") < best);
+        Assert.Equal(best, Local_Settings.instance.Get_Best());
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -64,6 +65,16 @@ public class ServiceTests : SceneTest
         Harmless_Obstacles(false);
         Assert.True(Until(() => Find("canvas_gover").GetComponent<Canvas>().enabled, 30f));
         Assert.True(m.filter_a.enabled && m.filter_b.enabled);
+
+        m.Stop_Music();
+        Host.Wait(0.5f);
+        m.clips = new[] { m.clips[0] };
+        Thread play = new Thread(() => m.Play_Music(39.5f)) { IsBackground = true };
+        play.Start();
+        Assert.True(play.Join(5000), "one clip never yields");
+        Host.Wait(0.7f);
+        Assert.True(m.a_source.isPlaying);
+        Assert.Equal(m.clips[0], m.b_source.clip);
     }
 
     [Fact]

@@ -68,6 +68,11 @@ public class StartTests : SceneTest
         Host.Wait(0.5f);
         Assert.True(Find("scroll_STICKERS").activeInHierarchy);
         Assert.False(Find("btn_Stickers").GetComponent<Hit_Zone>().enabled);
+        Click("btn_Textures");
+        Host.Wait(0.1f);
+        Click("btn_Stickers");
+        Host.Wait(0.5f);
+        Assert.True(Find("scroll_STICKERS").activeInHierarchy);
 
         Click("btn_back_shop");
         Host.Wait(1f);
@@ -93,6 +98,9 @@ public class StartTests : SceneTest
         Click("sk_8");
         Assert.False(Find("sk_8").transform.Find("outline").GetComponent<UnityEngine.UI.Image>().enabled);
         Assert.Equal(7, Local_Settings.instance.GetCurrentSkinIndex());
+        Click("sk_4");
+        Assert.False(Find("sk_7").transform.Find("outline").GetComponent<UnityEngine.UI.Image>().enabled);
+        Click("sk_7");
         Host.Wait(0.1f);
         Assert.Equal("skin_7", Find("skin_holder").transform.GetChild(0).name);
 
@@ -100,6 +108,7 @@ public class StartTests : SceneTest
         Host.Wait(0.5f);
         Click("texture_5");
         Click("texture_3");
+        Assert.False(Find("texture_0").transform.Find("outline").GetComponent<UnityEngine.UI.Image>().enabled);
         Click("btn_Colors");
         Host.Wait(0.5f);
         Click("color_3");
